@@ -1,0 +1,258 @@
+using CALVADOR.Data;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// In-game editor for the chat scripts held in the dialogue asset; edits change that asset's lists
+/// in place.
+/// </summary>
+public class UI_PhoneEditor : Singleton<UI_PhoneEditor>
+{
+    public DialogueData_SO _dialogueDataSo;
+    public Dropdown _dialogueDro;
+    public Text _chatName;
+    public GameObject _ChatGo;
+    public Transform _content;
+    public TipsWnd _TipsWnd;
+    public int currentChat;
+    public InputField headUrlInp;
+    public InputField playerHeadUrlInp;
+    public Image _hedaJY;
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Chat IDs are treated as one-based here, matching currentChat = dropdown index + 1.
+        currentChat = 1;
+        for (int i = 0; i < _dialogueDataSo.dialogueDetails.Count; i++)
+        {
+            _dialogueDro.options.Add(new Dropdown.OptionData(_dialogueDataSo.dialogueDetails[i].ChatName));
+            if (_dialogueDataSo.dialogueDetails[i].ID == 1)
+            {
+                if (_dialogueDataSo.dialogueDetails[i].HeadUrl != "")
+                {
+                    headUrlInp.text = _dialogueDataSo.dialogueDetails[i].HeadUrl;
+
+                }
+                if (_dialogueDataSo.dialogueDetails[i].PlayerHeadUrl != "")
+                {
+                    playerHeadUrlInp.text = _dialogueDataSo.dialogueDetails[i].PlayerHeadUrl;
+                }
+                for (int j = 0; j < _dialogueDataSo.dialogueDetails[i].ChatContent.Count; j++)
+                {
+                    GameObject go = Instantiate(_ChatGo, _content);
+                    // Items are filled from dialogueDetails[0] while the loop matched ID == 1, so
+                    // this works only while entry 0 has ID 1.
+                    go.GetComponent<ChatItem>().SetChatData(j+1,_dialogueDataSo.dialogueDetails[0].ChatContent[j]);
+                }
+            }
+        }
+        // options[0] must exist, so the asset needs at least one dialogue entry or this throws.
+        _dialogueDro.captionText.text = _dialogueDro.options[0].text;
+        _chatName.text = _dialogueDro.options[0].text;
+        _dialogueDro.value = 0;
+    }
+
+    /// <summary>
+    /// 选择编辑聊天内容
+    /// </summary>
+    public void SelectChat()
+    {
+
+        // Dropdown index 0 maps to chat ID 1; the order of dialogueDetails has to match the chat
+        // IDs.
+        currentChat = _dialogueDro.value + 1;
+
+        RefreshChat();
+    }
+    /// <summary>
+    ///刷新聊天内容
+    /// </summary>
+    public void RefreshChat()
+    {
+        // Destroy is deferred to the end of the frame, so childCount stays the same during this
+        // loop.
+        for (int i = 0; i < _content.childCount; i++)
+        {
+            Destroy(_content.GetChild(i).gameObject);
+        }
+        for (int i = 0; i < _dialogueDataSo.dialogueDetails.Count; i++)
+        {
+            if (_dialogueDataSo.dialogueDetails[i].ID == currentChat)
+            {
+                Debug.Log(_dialogueDataSo.dialogueDetails[i].ID.ToString() + "----" + currentChat.ToString());
+                // The content is read by position currentChat - 1, not by the matched index i, so
+                // an entry's position must equal its ID minus one.
+                for (int j = 0; j < _dialogueDataSo.dialogueDetails[currentChat - 1].ChatContent.Count; j++)
+                {
+                    GameObject go = Instantiate(_ChatGo, _content);
+                    go.GetComponent<ChatItem>().SetChatData(j+1,_dialogueDataSo.dialogueDetails[currentChat - 1].ChatContent[j]);
+                }
+                headUrlInp.text = _dialogueDataSo.dialogueDetails[currentChat - 1].HeadUrl;
+                playerHeadUrlInp.text = _dialogueDataSo.dialogueDetails[currentChat - 1].PlayerHeadUrl;
+            }
+        }
+        _dialogueDro.captionText.text = _dialogueDro.options[_dialogueDro.value].text;
+        _chatName.text = _dialogueDro.options[_dialogueDro.value].text;
+    }
+    /// <summary>
+    /// 修改文字
+    /// </summary>
+    /// <param name="chatType"></param>
+    /// <param name="id"></param>
+    /// <param name="objStr"></param>
+    /// <param name="str"></param>
+    public void AlterChatData(ChatType chatType,int id,string objStr ,string str)
+    {
+        CALVADOR.Data.DialogueDetails DialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
+        for (int i = 0; i < DialogData.ChatContent.Count; i++)
+        {
+            if (DialogData.ChatContent[i].ChatID == id)
+            {
+                // Stored as "objStr|str"; every entry whose ChatID equals id is changed, not just
+                // the first.
+                DialogData.ChatContent[i].ChatContent = objStr + "|"+str;
+                Debug.Log(objStr + "|" + str);
+                DialogData.ChatContent[i].chatType = chatType;
+                _TipsWnd.AddTips("修改成功！");
+            }
+        }
+    }
+    /// <summary>
+    /// 修改图片
+    /// </summary>
+    /// <param name="chatType"></param>
+    /// <param name="id"></param>
+    /// <param name="objStr"></param>
+    /// <param name="imgUrl"></param>
+    public void AlterImgMode(ChatType chatType, int id, string objStr, string imgUrl)
+    {
+        CALVADOR.Data.DialogueDetails DialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
+        for (int i = 0; i < DialogData.ChatContent.Count; i++)
+        {
+            if (DialogData.ChatContent[i].ChatID == id)
+            {
+                DialogData.ChatContent[i].imageUrl = imgUrl;
+                // Image and video entries keep a trailing "|" with an empty text part.
+                DialogData.ChatContent[i].ChatContent = objStr + "|";
+                Debug.Log(imgUrl + "|" + imgUrl);
+                DialogData.ChatContent[i].chatType = chatType;
+                _TipsWnd.AddTips("修改成功！");
+
+            }
+        }
+    }
+    /// <summary>
+    /// 修改视频
+    /// </summary>
+    /// <param name="chatType"></param>
+    /// <param name="id"></param>
+    /// <param name="objStr"></param>
+    /// <param name="imgUrl"></param>
+    /// <param name="videoUrl"></param>
+    public void AlterVideoMode(ChatType chatType, int id, string objStr, string imgUrl,string videoUrl)
+    {
+        CALVADOR.Data.DialogueDetails DialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
+        for (int i = 0; i < DialogData.ChatContent.Count; i++)
+        {
+            if (DialogData.ChatContent[i].ChatID == id)
+            {
+                DialogData.ChatContent[i].imageUrl = imgUrl;
+                DialogData.ChatContent[i].videoUrl = videoUrl;
+                DialogData.ChatContent[i].ChatContent = objStr + "|";
+                Debug.Log(imgUrl + "|" + imgUrl);
+                DialogData.ChatContent[i].chatType = chatType;
+                _TipsWnd.AddTips("修改成功！");
+
+            }
+        }
+    }
+    /// <summary>
+    /// 删除数据
+    /// </summary>
+    /// <param name="id"></param>
+    public void DelChatData(int id)
+    {
+        CALVADOR.Data.DialogueDetails DialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
+        if (DialogData == null)
+        {
+            _TipsWnd.AddTips("删除数据出现问题！");
+            return;
+        }
+        // The id is treated as a one-based position, so it must fall between 1 and Count.
+        DialogData.ChatContent.RemoveAt(id - 1);
+        // The entries after the removed one move down by one ID, and their NextChatID moves down
+        // too. Example: after deleting 2 of 4, the old entry 3 becomes ID 2 with next "3".
+        // NextChatID must parse as an int.
+        for (int i = id - 1; i < DialogData.ChatContent.Count; i++)
+        {
+            DialogData.ChatContent[i].ChatID = DialogData.ChatContent[i].ChatID - 1;
+            int a = int.Parse(DialogData.ChatContent[i].NextChatID);
+            DialogData.ChatContent[i].NextChatID = (a-1).ToString();
+        }
+        _TipsWnd.AddTips("删除成功！");
+
+        if (DialogData.ChatContent.Count > 0)
+        {
+            // The new last entry ends the chain with "-1".
+            DialogData.ChatContent[DialogData.ChatContent.Count - 1].NextChatID = "-1";
+        }
+    }
+
+
+    /// <summary>
+    /// 新建
+    /// </summary>
+    public void NewChat()
+    {
+        // The view item is created before the null check, so it stays even when the data lookup
+        // fails.
+        GameObject go = Instantiate(_ChatGo, _content);
+        CALVADOR.Data.DialogueDetails DialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
+        if (DialogData == null)
+        {
+            _TipsWnd.AddTips("新建数据出现问题！");
+            return;
+        }
+        CALVADOR.Data.ChatDetails TransferChatDetails = new ChatDetails();
+        DialogData.ChatContent.Add(TransferChatDetails);
+        if (DialogData.ChatContent.Count > 1)
+        {
+            // Keeps the linear chain: the previous last entry now points to the new one. With
+            // Count 3, entry 2 gets next "3" and the new entry is ID 3 with next "-1".
+            DialogData.ChatContent[DialogData.ChatContent.Count - 2].NextChatID = DialogData.ChatContent.Count.ToString();
+            DialogData.ChatContent[DialogData.ChatContent.Count - 2].ChatID = DialogData.ChatContent.Count - 1;
+        }
+        DialogData.ChatContent[DialogData.ChatContent.Count - 1].NextChatID = "-1";
+        DialogData.ChatContent[DialogData.ChatContent.Count - 1].ChatID = DialogData.ChatContent.Count;
+        DialogData.ChatContent[DialogData.ChatContent.Count - 1].chatType = ChatType.TextMode;
+        DialogData.ChatContent[DialogData.ChatContent.Count - 1].ChatContent = "1|";
+        go.GetComponent<ChatItem>().SetChatData(DialogData.ChatContent.Count, TransferChatDetails);
+    }
+
+    public void OnXiuGaiSaveHeadUrl()
+    {
+        Debug.Log(currentChat);
+        _dialogueDataSo.GetDialogueDetails(currentChat).HeadUrl = headUrlInp.text;
+    }
+    public void OnXiuGaiSavePlayerHeadUrl()
+    {
+        _dialogueDataSo.GetDialogueDetails(currentChat).PlayerHeadUrl = playerHeadUrlInp.text;
+    }
+    public void OnJYButtonHead(int index)
+    {
+        if (index == 1)
+        {
+            CALVADOR.Data.DialogueDetails DialogueData = _dialogueDataSo.GetDialogueDetails(currentChat);
+            // Previews the head image saved in the asset, loaded from Resources under "Head/"; the
+            // input field text is not used here.
+            _hedaJY.sprite = Resources.Load<Sprite>("Head/" + DialogueData.HeadUrl);
+           
+
+        }
+        if (index == 2)
+        {
+            CALVADOR.Data.DialogueDetails DialogueData = _dialogueDataSo.GetDialogueDetails(currentChat);
+            _hedaJY.sprite = Resources.Load<Sprite>("Head/" + DialogueData.PlayerHeadUrl);
+        }
+    }
+}
