@@ -1,4 +1,4 @@
-using ZH.Data;
+using CALVADOR.Data;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
 using System;
 using DG.Tweening;
-using ZH.Data;
+using CALVADOR.Data;
 using UnityEngine;
 using UnityEngine.UI;
 

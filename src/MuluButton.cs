@@ -1,8 +1,5 @@
-using Terminals;
-using Tayx.Graphy.Utils.NumString;
 using UnityEngine.UI;
 using UnityEngine;
-using UnityEngine.WSA;
 using DG.Tweening;
 using TMPro;
 

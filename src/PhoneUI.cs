@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 
-using ZH.Data;
+using CALVADOR.Data;
 using System.Linq;
 using UnityEngine.Video;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using States;
 /// <summary>
 /// Keeps one main screen at a time; the quit prompt, loading overlay and OpenUIPhone panels are
 /// separate and sit on top of it.
