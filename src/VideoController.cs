@@ -320,7 +320,7 @@ public class VideoController : Singleton<VideoController>
                 _video_save_save = allTexts[i];
             if (allTexts[i].text == "取消" && _video_save_cancel == null)
                 _video_save_cancel = allTexts[i];
-            if (allTexts[i].text == "取消" && _video_save_cancel2 == null)
+            if (allTexts[i].text == "取消" && _video_save_cancel2 == null && allTexts[i] != _video_save_cancel)
                 _video_save_cancel2 = allTexts[i];
             if (allTexts[i].text == "覆盖" && _video_save_overwrite == null)
                 _video_save_overwrite = allTexts[i];

@@ -25,6 +25,8 @@ namespace UnityEngine.Video
         /// <summary>Raised on the frame after time was set.</summary>
         public event EventHandler seekCompleted;
 
+        /// <summary>When set, a player that is awake starts as soon as it is given a clip.</summary>
+        public bool playOnAwake = true;
         public VideoSource source { get; set; }
         public bool isPlaying { get; private set; }
         public double length { get; private set; }
@@ -40,6 +42,7 @@ namespace UnityEngine.Video
                 isPlaying = false;
                 m_Time = 0;
                 length = File.Exists(m_Url) ? Engine.ReadWebmLength(m_Url) : 0;
+                if (playOnAwake && m_Url != "" && enabled && gameObject.activeInHierarchy) Play();
             }
         }
 
