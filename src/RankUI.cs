@@ -1,4 +1,5 @@
 using DG.Tweening;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,6 +13,9 @@ public class RankUI : MonoBehaviour
     [SerializeField] private Button Btn_Setting;  //设置按钮
 
     public bool _resSave;
+
+    public Transform _rankContent;  //排行列表
+    public GameObject _rankItemPrefab;  //排行项预设
 
     void Awake()
     {
@@ -40,6 +44,13 @@ public class RankUI : MonoBehaviour
 
         
         CreateHeaderTitle();
+
+        // 按好感度从高到低填充排行
+        int index = 1;
+        foreach (Favorability favorability in ChapterChooser.Instance._LevelData.Favorabilities.Where(f => f.isRank).OrderByDescending(f => f.favorabilityData))
+        {
+            Instantiate(_rankItemPrefab, _rankContent).GetComponent<RankItem>().SetHgdData(favorability.roleName, favorability.favorabilityData, index++);
+        }
     }
 
     private void OnDestroy()

@@ -55,10 +55,13 @@ namespace Scenes
             Kit.Set(ui, "directoryUI", Directory());
             Kit.Set(ui, "videoUI", Video());
             Kit.Set(ui, "phoneUI", Phone());
+            Kit.Set(ui, "rankUI", Rank());
             Kit.Set(ui, "chapterUI", Chapters());
             Kit.Set(ui, "characterInfoListUI", CharacterInfo());
+            Kit.Set(ui, "settingUI", Setting());
             Kit.Set(ui, "abortUI", Abort());
             Kit.Set(ui, "loadingUI", Loading());
+            Kit.Set(ui, "saveUI", Save());
             Kit.Set(ui, "endingUI", Ending());
 
             foreach (var root in new[] { canvas, manager, chooserRoot, saveRoot, soundRoot, controllerRoot })
