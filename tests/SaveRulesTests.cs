@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class SaveRulesTests : EngineTest
+public class SaveRulesTests : GameTest
 {
     readonly LevelData levelData = ScriptableObject.CreateInstance<LevelData>();
     readonly SaveLoadManager manager;
@@ -16,8 +16,6 @@ public class SaveRulesTests : EngineTest
         manager.currentLevel = 1;
     }
 
-    const string Guid1 = "0d6f3f4c-8c55-4b3a-9d1e-2f7a1c9b5e01";
-
     [Fact]
     public void SaveThenLoadRestoresChapterSavesAndAffection()
     {
@@ -26,7 +24,7 @@ public class SaveRulesTests : EngineTest
         Engine.Frame(); // ChapterChooser registers itself in Start
         chooser.MaxChapter = 3;
         levelData.Favorabilities[0].favorabilityData = 20;
-        manager.SaveLevel(Guid1, "slot", false, false);
+        manager.SaveLevel(Intro, "slot", false, false);
 
         chooser.MaxChapter = 1;
         levelData.Levels.Clear();
@@ -53,25 +51,25 @@ public class SaveRulesTests : EngineTest
     [Fact]
     public void AutosaveAddsNoSlotWhileAnAutosaveOfTheNodeHoldsTheSameAffection()
     {
-        manager.AutoSaveLevel(Guid1, "Ch1_Autosave_1", false, false);
-        manager.AutoSaveLevel(Guid1, "Ch1_Autosave_2", false, false);
+        manager.AutoSaveLevel(Intro, "Ch1_Autosave_1", false, false);
+        manager.AutoSaveLevel(Intro, "Ch1_Autosave_2", false, false);
         Assert.Single(levelData.Levels);
 
         levelData.Favorabilities[0].favorabilityData = 10;
         levelData.Favorabilities[1].favorabilityData = 10;
-        manager.AutoSaveLevel(Guid1, "Ch1_Autosave_2", false, false);
+        manager.AutoSaveLevel(Intro, "Ch1_Autosave_2", false, false);
         Assert.Equal(2, levelData.Levels.Count);
 
         // The same name again updates that slot instead of adding one.
         levelData.Favorabilities[0].favorabilityData = 30;
         levelData.Favorabilities[1].favorabilityData = 30;
-        manager.AutoSaveLevel(Guid1, "Ch1_Autosave_1", false, false);
+        manager.AutoSaveLevel(Intro, "Ch1_Autosave_1", false, false);
         Assert.Equal(2, levelData.Levels.Count);
         Assert.Equal(new[] { 30f, 30f }, levelData.Levels[0]._favorabilitiesLts);
     }
 }
 
-public class AffectionRulesTests : EngineTest
+public class AffectionRulesTests : GameTest
 {
     [Fact]
     public void UpdateClampsAtZeroSkipsNegativeRolesAndLookupTakesTheMatchingRole()

@@ -10,7 +10,7 @@ namespace DG.Tweening
     public delegate void DOSetter<in T>(T pNewValue);
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, OutQuad }
+    public enum Ease { Unset, Linear }
 
     public class Tween
     {

@@ -29,7 +29,6 @@ namespace UnityEngine
         internal static readonly List<Object> pendingDestroy = new List<Object>();
         internal static readonly HashSet<string> pressed = new HashSet<string>(), down = new HashSet<string>();
         internal static Vector3 mouse;
-        internal static bool mouseHeld;
         internal static double now;
         internal static int frameCount;
         static Action<string> sceneBuilder;
@@ -49,7 +48,7 @@ namespace UnityEngine
             DG.Tweening.DOTween.tweens.Clear();
             Resources.cache.Clear();
             pressed.Clear(); down.Clear(); Notices.Clear();
-            mouse = default; mouseHeld = false; now = 0; frameCount = 0; pendingScene = null;
+            mouse = default; now = 0; frameCount = 0; pendingScene = null;
             ExceptionCount = 0; QuitRequested = false; Application.quitting = false;
             Application.dataPath = dataPath; Application.persistentDataPath = persistentDataPath; Application.version = version;
             sceneBuilder = buildScene;
@@ -97,7 +96,6 @@ namespace UnityEngine
 
         public static void PressKey(string name) => pressed.Add(CheckKey(name));
         public static void MoveMouse() => mouse += new Vector3(1, 1, 0);
-        public static void HoldMouse(bool held) => mouseHeld = held;
 
         /// <summary>Runs an action as the engine runs a message or a click: an exception is logged, not thrown.</summary>
         public static void Call(Action action)
@@ -476,7 +474,7 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-        public Transform parent { get => parentT; set => SetParent(value); }
+        public Transform parent => parentT;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
@@ -640,7 +638,8 @@ namespace UnityEngine
     public static class Input
     {
         public static Vector3 mousePosition => Engine.mouse;
-        public static bool GetMouseButton(int button) => button == 0 && Engine.mouseHeld;
+        /// <summary>The console host never holds a mouse button.</summary>
+        public static bool GetMouseButton(int button) => false;
         public static bool GetKeyDown(string name) => Engine.down.Contains(Engine.CheckKey(name));
 
         public static bool GetKeyDown(KeyCode key) => Engine.down.Contains(key switch
@@ -688,9 +687,6 @@ namespace UnityEngine
         public static Vector2 zero => new Vector2(0, 0);
         public static Vector2 one => new Vector2(1, 1);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-        public static bool operator ==(Vector2 a, Vector2 b) => a.x == b.x && a.y == b.y;
-        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-        public override string ToString() => $"({x:0.##}, {y:0.##})";
     }
 
     [Serializable]
@@ -705,7 +701,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static bool operator ==(Vector3 a, Vector3 b) => a.x == b.x && a.y == b.y && a.z == b.z;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-        public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
     }
 
     [Serializable]
