@@ -36,7 +36,7 @@ namespace Player
             {
                 output = words.Length == 0 ? Frames(1) : Execute(words[0], words.ElementAtOrDefault(1), words.ElementAtOrDefault(2));
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException)
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException)
             {
                 output = e.Message + "\n";
             }

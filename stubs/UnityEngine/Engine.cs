@@ -128,7 +128,7 @@ namespace UnityEngine
         internal static string CheckKey(string name)
         {
             string key = name?.ToLowerInvariant() ?? "";
-            bool known = key.Length == 1 && char.IsLetterOrDigit(key[0])
+            bool known = key.Length == 1 && (char.IsAsciiLetterLower(key[0]) || char.IsAsciiDigit(key[0]))
                 || new[] { "space", "escape", "left", "right", "up", "down", "return", "tab", "backspace" }.Contains(key)
                 || key.Length > 1 && key[0] == 'f' && int.TryParse(key.Substring(1), out int n) && n >= 1 && n <= 12;
             if (!known) throw new ArgumentException($"Input Key named: {name} is unknown");
