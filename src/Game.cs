@@ -130,7 +130,7 @@ public class Game : MonoBehaviour
         else
         {
             Debug.Log("Here3");
-            videoController.PlayVideo(guid, currentNode.VideoName, res);
+            videoController.PlayVideo(currentNode.Guid, currentNode.VideoName, res);
         }
         Debug.Log("Here-4");
         // The current node's events run after its video or buttons are set up.
@@ -146,7 +146,7 @@ public class Game : MonoBehaviour
                 if(guid!="")
                 {
                     res = true;
-                    currentNode = GetStoryNodeDataByGUID(guid);
+                    currentNode = TryGetStoryNodeDataByGUID(guid);
                     RefreshChoiceDatas();
                     return;
                 }

@@ -126,22 +126,26 @@ public class LevelData : ScriptableObject
     }
     public bool DoesAutoSaveExistAlready(string guid, string storStr, bool isNew, bool isEnding)
     {
-        // Returns true when any autosave for this guid agrees with the current state on at least
-        // one favor value, not on all of them.
+        // Returns true when an autosave for this guid holds the current value of every role.
         for (int i = Levels.Count - 1; i >= 0; i--)
         {
             if (Levels[i].Guid == guid && (Levels[i].saveName.Contains("Autosave")))
             {
                 Debug.Log("[LevelData] Found auto save with this guid");
     
+                bool sameFavor = true;
                 for (int fav = 0; fav < Favorabilities.Count; fav++)
                 {
                     // Requires each matching save to hold at least Favorabilities.Count values.
-                    if (Levels[i]._favorabilitiesLts[fav] == Favorabilities[fav].favorabilityData) 
+                    if (Levels[i]._favorabilitiesLts[fav] != Favorabilities[fav].favorabilityData) 
                     {
-                        Debug.Log("[LevelData] Already an autosave (favor) for this video, skipping");
-                        return true;
+                        sameFavor = false;
                     }
+                }
+                if (sameFavor)
+                {
+                    Debug.Log("[LevelData] Already an autosave (favor) for this video, skipping");
+                    return true;
                 }
             }
         }

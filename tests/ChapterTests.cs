@@ -113,10 +113,12 @@ public class ChapterTests : GameTest
     [Fact]
     public void AutosavesRotateThroughThreeSlotsPerChapter()
     {
-        PlayChapter1ToEnding();
+        OpenChapter1();
+        Assert.Equal(Intro, Levels.Levels.Single().Guid); // the first clip's node
+        Run("wait 3.5", "key 1", "wait 15");
         var autosaves = Levels.Levels.Where(l => l.saveName.Contains("Autosave")).ToList();
         Assert.Equal(new[] { "Ch1_Autosave_1", "Ch1_Autosave_2", "Ch1_Autosave_3" }, autosaves.Select(l => l.saveName));
-        Assert.Equal(Chapter1End, autosaves[0].Guid); // the fourth clip took slot 1 again
+        Assert.Equal(new[] { Chapter1End, Cafe, Judge }, autosaves.Select(l => l.Guid)); // the fourth clip took slot 1 again
         Assert.Equal(new[] { 10f, 0, 0 }, autosaves[2]._favorabilitiesLts);
     }
 

@@ -22,7 +22,7 @@ public abstract class GameTest : IDisposable
     protected string SavePath => Path.Combine(PersistentPath, "save.json");
 
     protected const string Intro = "8f14e45f-ceea-467a-9575-3a4d6e8b1c01", Cafe = "45c48cce-2e2d-4fbd-a1b2-3c4d5e6f7a03";
-    protected const string Chapter1End = "aab32389-22bc-425a-9b5b-8c7d6e5f4a08";
+    protected const string Judge = "6512bd43-d9ca-4a6e-8f7a-9b0c1d2e3f05", Chapter1End = "aab32389-22bc-425a-9b5b-8c7d6e5f4a08";
 
     protected GameTest()
     {

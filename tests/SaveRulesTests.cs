@@ -55,8 +55,8 @@ public class SaveRulesTests : GameTest
         manager.AutoSaveLevel(Intro, "Ch1_Autosave_2", false, false);
         Assert.Single(levelData.Levels);
 
+        // One role changed is enough for a new slot.
         levelData.Favorabilities[0].favorabilityData = 10;
-        levelData.Favorabilities[1].favorabilityData = 10;
         manager.AutoSaveLevel(Intro, "Ch1_Autosave_2", false, false);
         Assert.Equal(2, levelData.Levels.Count);
 

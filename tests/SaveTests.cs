@@ -46,6 +46,15 @@ public class SaveTests : GameTest
     }
 
     [Fact]
+    public void ResumingASaveMadeAtAJudgePlaysTheBranchItPicks()
+    {
+        SeedSave(new float[] { 10, 0, 0 }, Save("after the café", Judge, 1, false, 100, 10, 0, 0));
+        OpenMenu();
+        Run("click Btn_Continue", "click Chapter1/Btn_Play", "click Btn_Resume");
+        Assert.Contains("video c1_good.webm", Look());
+    }
+
+    [Fact]
     public void ResumingAShortGuidStartsTheNextChapterOnlyForAnEnding()
     {
         SeedSave(new float[3], Save("ended", "short", 1, true, 100), Save("broken", "short", 1, false, 200));
