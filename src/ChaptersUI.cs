@@ -33,16 +33,6 @@ public class ChaptersUI : MonoBehaviour
         // 初始化组件
 
         LocalizationManager loc = LocalizationManager.Instance;
-        // Awake runs when Instantiate is called, before OpenUI assigns isNew, so this always sees
-        // the default value.
-        if(isNew)
-        {
-            _title_txt.text = loc.GetLocalizedString("menu_continue");
-        }
-        else
-        {
-            _title_txt.text = loc.GetLocalizedString("menu_new");
-        }
 
         return_btn.onClick.AddListener( ()=>{
             UIController.Instance.OpenUI(UIType.Directory);
@@ -114,6 +104,16 @@ public class ChaptersUI : MonoBehaviour
     }
     void Start()
     {  
+        // Start runs after OpenUI has set isNew.
+        LocalizationManager loc = LocalizationManager.Instance;
+        if(isNew)
+        {
+            _title_txt.text = loc.GetLocalizedString("menu_continue");
+        }
+        else
+        {
+            _title_txt.text = loc.GetLocalizedString("menu_new");
+        }
         RefreshChapter();
     }
 

@@ -127,12 +127,8 @@ public class SaveUI : MonoBehaviour
     public void DelData(int index) // 删除数据类中对应数据，并重新设置子项序号
     {
         _LevelData.Levels.RemoveAt(index);
-        // Starts at childCount - 2, skipping the last child, because the removed row is assumed to
-        // still be under _target this frame.
-        for (int i = _target.transform.childCount - 2; i >= 0; i--)
-        {
-            _target.transform.GetChild(i).GetComponent<GoOnItem>().SetInidex(i);
-        }
+        // The rows are sorted newest first, so they are rebuilt to keep each row's index in Levels.
+        OnShowJvQing();
 
         Singleton<SaveLoadManager>.Instance.SaveLevel("", "", false, false);
     }

@@ -9,7 +9,8 @@ public class SaveTests : GameTest
     public void ContinueOpensSavesForChapterOneAndListsThePreviousChaptersEndingsWithTheirAffection()
     {
         OpenMenu();
-        Assert.Contains("image 剧情", Run("click Btn_Continue", "click Chapter1/Btn_Play", "look"));
+        Assert.Contains("text Continue", Run("click Btn_Continue", "look"));
+        Assert.Contains("image 剧情", Run("click Chapter1/Btn_Play", "look"));
         Assert.Contains("text 没有剧情数据", Look());
         // With no ending saved the play button of chapter 2 is hidden; its call shows a tip.
         Run("click Btn_Return", "click Btn_Continue");
@@ -28,20 +29,24 @@ public class SaveTests : GameTest
     [Fact]
     public void SaveListIsNewestFirstWithAffectionTabDeleteRankAndResume()
     {
-        SeedSave(new float[3], Save("older", Cafe, 1, false, 100, 10, 0, 0), Save("newer", Intro, 1, false, 200));
+        SeedSave(new float[3], Save("older", Cafe, 1, false, 100, 10, 0, 0), Save("newer", Intro, 1, false, 300),
+            Save("middle", Intro, 1, false, 200));
         OpenMenu();
         Run("click Btn_Continue", "click Btn_Return", "click Btn_Save");
-        InOrder(Look(), "text [1]:newer", "text [1]:older");
+        InOrder(Look(), "text [1]:newer", "text [1]:middle", "text [1]:older");
         Assert.Contains("text 没有好感度数据", Run("click Btn_AffectionTab", "look"));
 
-        Run("click Btn_StoryTab", "click Btn_Delete");
-        Assert.DoesNotContain("newer", Look());
-        Assert.DoesNotContain("newer", File.ReadAllText(SavePath));
+        Run("click Btn_StoryTab", "click Btn_Delete#2");
+        InOrder(Look(), "text [1]:newer", "text [1]:older");
+        Assert.DoesNotContain("middle", Look());
+        Assert.DoesNotContain("middle", File.ReadAllText(SavePath));
 
-        InOrder(Run("click Btn_ShowAffection", "look"), "text TOP1", "text Lin Xia", "text Affection 10%");
+        Assert.DoesNotContain("Value 10", Run("click Btn_ShowAffection", "look")); // the newer save's own values
         Assert.Contains("text [1]:older", Run("click Btn_Return", "look"));
+        InOrder(Run("click Btn_ShowAffection#2", "look"), "text TOP1", "text Lin Xia", "text Affection 10%");
 
-        Assert.Contains("video c1_cafe.webm", Run("click Btn_Resume", "look"));
+        Run("click Btn_Return");
+        Assert.Contains("video c1_cafe.webm", Run("click Btn_Resume#2", "look"));
         Assert.Equal(10, Levels.Favorabilities[0].favorabilityData);
     }
 
