@@ -258,8 +258,7 @@ public class PhoneUI : MonoBehaviour
                     dicHasNewMsg[curDialogueDetail.ChatName] = false;
                 }
                 btnBackToFriend.gameObject.SetActive(true);
-                // Updates the preview of the first friend item only, whichever chat is open.
-                friendList.GetChild(0).GetChild(2).GetComponent<TextMeshProUGUI>().text = str[1];
+                friendList.GetChild(dialogueDetailList.IndexOf(curDialogueDetail)).GetChild(2).GetComponent<TextMeshProUGUI>().text = str[1];
                 btnBack.gameObject.SetActive(true);
                 return;
             }
@@ -310,7 +309,7 @@ public class PhoneUI : MonoBehaviour
                         }
                         btnBackToFriend.gameObject.SetActive(true);
                         btnBack.gameObject.SetActive(true);
-                        friendList.GetChild(0).GetChild(2).GetComponent<TextMeshProUGUI>().text = optionStr;
+                        friendList.GetChild(dialogueDetailList.IndexOf(curDialogueDetail)).GetChild(2).GetComponent<TextMeshProUGUI>().text = optionStr;
                     }
                     openChat = true;
                     // A name of "-1" parses to ChatID -1, which normally has no entry, so the

@@ -53,9 +53,9 @@ public class SettingUI : MonoBehaviour
         });
 
         toggleScreenModel.onValueChanged.AddListener(OnScreenToggleValueChange);
-        toggleMain.onValueChanged.AddListener(value => Singleton<SoundManager>.Instance.IsOnMain = value);
-        toggleVoice.onValueChanged.AddListener(value => Singleton<SoundManager>.Instance.IsOnVoice = value);
-        toggleBGM.onValueChanged.AddListener(value => Singleton<SoundManager>.Instance.IsOnBGM = value);
+        toggleMain.onValueChanged.AddListener(value => Singleton<SoundManager>.Instance.IsOnMain = !value);
+        toggleVoice.onValueChanged.AddListener(value => Singleton<SoundManager>.Instance.IsOnVoice = !value);
+        toggleBGM.onValueChanged.AddListener(value => Singleton<SoundManager>.Instance.IsOnBGM = !value);
 
         mainSlider.onValueChanged.AddListener(value => Singleton<SoundManager>.Instance.VolumeMain = value);
         voiceSlider.onValueChanged.AddListener(value => Singleton<SoundManager>.Instance.VolumeVoice = value);
@@ -72,8 +72,8 @@ public class SettingUI : MonoBehaviour
     private void Start()
     {
 
-        // Each toggle is set to the inverse of the stored flag, and assigning it fires the
-        // listener from Awake, which writes that inverse back to SoundManager.
+        // A toggle is on while its sound is not muted; assigning it fires the listener from Awake,
+        // which writes the same mute flag back to SoundManager.
         toggleMain.isOn = !Singleton<SoundManager>.Instance.IsOnMain;
         mainSlider.value = Singleton<SoundManager>.Instance.VolumeMain;
 

@@ -86,6 +86,8 @@ public class ChapterTests : GameTest
         Run("click Btn_Close", "wait 1");
         Assert.DoesNotContain("chat1", Look());
 
+        Run("click Btn_BackToFriend", "click FriendItem(Clone)#2", "wait 1", "click Btn_BackToFriend");
+        InOrder(Look(), "text Lin Xia", "text Su Qing", "text Don't be late"); // each friend shows its own last line
         Assert.Contains("video c1_home.webm 0.1/5.0 playing", Run("click Btn_Continue", "look"));
         Assert.False(Game.Instance.isChat);
         Assert.Null(GameObject.Find("UI_Phone(Clone)"));

@@ -75,11 +75,13 @@ public class MenuTests : GameTest
         InOrder(Run("click Btn_Setting", "look"), "text Settings", "text Volume", "text Sound effects",
             "toggle Toggle_en on", "toggle Toggle_zh off", "text Display mode", "text Version 1.0.0.14en", "text Esc: leave");
 
-        Run("toggle Toggle_Main", "toggle Toggle_Main", "slide Slider_Main 0.4", "slide Slider_Voice 0.5", "slide Slider_BGM 0.3");
+        Run("toggle Toggle_Main", "slide Slider_Main 0.4", "slide Slider_Voice 0.5", "slide Slider_BGM 0.3");
         var sound = SoundManager.Instance;
         Assert.True(sound.IsOnMain);
         Assert.Equal(0.5f, sound.soundAudio.volume);
         Assert.Equal(0.3f, sound.bgmAudio.volume);
+        Assert.Contains("toggle Toggle_Main off", Run("click Btn_Return", "click Btn_Setting", "look"));
+        Assert.True(sound.IsOnMain); // opening the settings again keeps the sound muted
 
         Assert.Contains("image 窗口模式", Run("toggle Toggle_FullScreen", "look"));
         Assert.False(Screen.fullScreen);
