@@ -25,9 +25,7 @@ namespace Scenes
 
             var canvas = Kit.Root("Canvas");
             var uiRoot = Kit.Node(canvas.transform, "UIRoot").transform;
-            tips = Kit.Node(canvas.transform, "TipsWnd").AddComponent<TipsWnd>();
-            tips.tipsGo = Kit.Node(tips.transform, "TipsPanel", false);
-            tips.tipsText = Kit.Text(tips.tipsGo.transform, "TipsText", "");
+            tips = Kit.Tips(canvas.transform);
 
             var manager = Kit.Root("GameManager");
             manager.AddComponent<Game>();

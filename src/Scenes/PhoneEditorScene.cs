@@ -30,9 +30,7 @@ namespace Scenes
             Kit.Button(canvas.transform, "Btn_SavePlayerHead", editor.OnXiuGaiSavePlayerHeadUrl, sprite: "保存");
             UnityEventTools.AddIntPersistentListener(Kit.Button(canvas.transform, "Btn_PreviewPlayerHead", sprite: "预览").onClick, editor.OnJYButtonHead, 2);
             editor._hedaJY = Kit.Image(canvas.transform, "HeadPreview", null);
-            editor._TipsWnd = Kit.Node(canvas.transform, "TipsWnd").AddComponent<TipsWnd>();
-            editor._TipsWnd.tipsGo = Kit.Node(editor._TipsWnd.transform, "TipsPanel", false);
-            editor._TipsWnd.tipsText = Kit.Text(editor._TipsWnd.tipsGo.transform, "TipsText", "");
+            editor._TipsWnd = Kit.Tips(canvas.transform);
             editor._ChatGo = ChatRow(prefabs);
             canvas.SetActive(true);
         }
