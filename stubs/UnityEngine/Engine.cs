@@ -71,8 +71,7 @@ namespace UnityEngine
             foreach (var inv in invokes.Where(i => i.due <= now + 1e-6).ToList())
             {
                 invokes.Remove(inv);
-                var method = FindMethod(inv.owner.GetType(), inv.method);
-                if (!inv.owner.destroyed && method != null) Call(() => method.Invoke(inv.owner, null));
+                if (!inv.owner.destroyed) Send(inv.owner, inv.method);
             }
             foreach (var co in coroutines.ToArray())
             {
