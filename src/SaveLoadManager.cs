@@ -28,6 +28,12 @@ public class SaveLoadManager : Singleton<SaveLoadManager>
         public List<Favorability> Favorabilities = new List<Favorability>();
     }
 
+    // The save is read once when the game scene starts, so the menu's Saves and Rank show it.
+    private void Start()
+    {
+        Load();
+    }
+
     public void RegisterSaveable(ISaveable saveable)
     {
         if (!saveables.Contains(saveable))

@@ -32,7 +32,7 @@ public class SaveTests : GameTest
         SeedSave(new float[3], Save("older", Cafe, 1, false, 100, 10, 0, 0), Save("newer", Intro, 1, false, 300),
             Save("middle", Intro, 1, false, 200));
         OpenMenu();
-        Run("click Btn_Continue", "click Btn_Return", "click Btn_Save");
+        Run("click Btn_Save");
         InOrder(Look(), "text [1]:newer", "text [1]:middle", "text [1]:older");
         Assert.Contains("text 没有好感度数据", Run("click Btn_AffectionTab", "look"));
 
@@ -78,7 +78,6 @@ public class SaveTests : GameTest
     {
         SeedSave(new float[] { 30, 60, 50 });
         OpenMenu();
-        Run("click Btn_Continue", "click Btn_Return");
         string rank = Run("click Btn_Rank", "look");
         InOrder(rank, "image 设置标题备份", "text Ranking", "text TOP1", "image 苏晴", "text Su Qing", "slider Bar 0.60",
             "text Affection 60%", "text Value 60", "text TOP2", "text Lin Xia", "slider Bar 0.30", "text Affection 30%");
