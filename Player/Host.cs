@@ -24,6 +24,8 @@ namespace Player
             string version = typeof(Host).Assembly.GetName().Version.ToString();
             Engine.Reset(dataPath ?? AppContext.BaseDirectory, persistentDataPath, version, Scenes.SceneBuilder.Build);
             SceneManager.LoadScene(scene);
+            // The first frame wakes the scene; its Start runs in the second.
+            Engine.Frame();
             Engine.Frame();
         }
 
