@@ -196,6 +196,8 @@ public class UI_PhoneEditor : Singleton<UI_PhoneEditor>
             // The new last entry ends the chain with "-1".
             DialogData.ChatContent[DialogData.ChatContent.Count - 1].NextChatID = "-1";
         }
+        // The rows are rebuilt so that each keeps the ID of its own line.
+        RefreshChat();
     }
 
 

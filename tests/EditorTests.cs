@@ -9,7 +9,8 @@ public class EditorTests : GameTest
     public void EditorChangesTextImageAndVideoLinesDeletesWithRenumberingAddsAndPreviewsHeads()
     {
         Start("PhoneEditor");
-        InOrder(Look(), "dropdown ChatDropdown 0 林夏", "input TextInput \"你到家了吗？\"", "input ImageUrl \"photo1\"",
+        InOrder(Run("pick ChatDropdown 1", "look"), "dropdown ChatDropdown 1 苏晴", "input TextInput \"明天见！\"", "input TextInput \"别迟到哦\"");
+        InOrder(Run("pick ChatDropdown 0", "look"), "dropdown ChatDropdown 0 林夏", "input TextInput \"你到家了吗？\"", "input ImageUrl \"photo1\"",
             "dropdown Speaker 1 玩家", "input VideoUrl \"chat1\"");
         var chat = Resources.Load<DialogueData_SO>("DialogueData_SO").GetDialogueDetails(1);
 
@@ -22,6 +23,8 @@ public class EditorTests : GameTest
         Run("click Btn_Delete#2");
         Assert.Equal(new[] { 1, 2, 3 }, chat.ChatContent.Select(c => c.ChatID));
         Assert.Equal(new[] { "2", "3", "-1" }, chat.ChatContent.Select(c => c.NextChatID));
+        Run("type TextInput#2 Changed", "click Btn_Alter#2");
+        Assert.Equal(new[] { "1|hello", "2|Changed", "1|" }, chat.ChatContent.Select(c => c.ChatContent));
 
         Run("click Btn_NewChat");
         Assert.Equal(new[] { "2", "3", "4", "-1" }, chat.ChatContent.Select(c => c.NextChatID));
@@ -29,6 +32,5 @@ public class EditorTests : GameTest
 
         Run("type HeadUrl suqing", "click Btn_SaveHead", "click Btn_PreviewHead");
         Assert.Contains("image suqing", Look());
-        InOrder(Run("pick ChatDropdown 1", "look"), "dropdown ChatDropdown 1 苏晴", "input TextInput \"明天见！\"", "input TextInput \"别迟到哦\"");
     }
 }
