@@ -49,7 +49,9 @@ public class ChapterTests : GameTest
     public void ReplayChoicePlaysInTheSidePlayerWhichHidesWhenDone()
     {
         OpenChapter1();
-        InOrder(Run("wait 3.5", "key 3", "look"), "video c1_intro.webm", "video c1_memory.webm", "playing");
+        string replaying = Run("wait 3.5", "key 3", "look");
+        InOrder(replaying, "video c1_intro.webm", "text Go to the café", "text Go home", "video c1_memory.webm", "playing");
+        Assert.DoesNotContain("Watch the memory again", replaying);
         Assert.DoesNotContain("c1_memory", Run("wait 3.5", "look"));
         Assert.Contains("text Go to the café", Look());
         Assert.Contains("video c1_cafe.webm", Run("key 1", "look"));

@@ -1,3 +1,4 @@
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;
@@ -72,7 +73,8 @@ namespace Scenes
         static GameObject ChooserButton()
         {
             var row = Kit.Node(prefabs, "ChooserButton");
-            row.AddComponent<ChooserBtnItem>()._thisButton = row.AddComponent<Button>();
+            var item = row.AddComponent<ChooserBtnItem>();
+            UnityEventTools.AddPersistentListener((item._thisButton = row.AddComponent<Button>()).onClick, item.OnHideButtonClick);
             Kit.Text(row.transform, "Text", "");
             return row;
         }
