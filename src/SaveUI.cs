@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Save list screen: lists story saves newest first, resumes or deletes them, and shows the
@@ -112,6 +113,9 @@ public class SaveUI : MonoBehaviour
             {
                 GameObject go = Instantiate(_goonGo, _target);
                 Debug.Log(_LevelData.Favorabilities[i].roleName + ":" + _LevelData.Favorabilities[i].favorabilityData + "%");
+                // A role's row holds no save, so it shows the role's value without the save buttons.
+                go.GetComponent<GoOnItem>()._test.text = LocalizationManager.Instance.GetLocalizedString(_LevelData.Favorabilities[i].roleName) + ":" + _LevelData.Favorabilities[i].favorabilityData + "%";
+                foreach (Button button in go.GetComponentsInChildren<Button>()) button.gameObject.SetActive(false);
             }
         }
     }

@@ -29,12 +29,15 @@ public class SaveTests : GameTest
     [Fact]
     public void SaveListIsNewestFirstWithAffectionTabDeleteRankAndResume()
     {
-        SeedSave(new float[3], Save("older", Cafe, 1, false, 100, 10, 0, 0), Save("newer", Intro, 1, false, 300),
+        SeedSave(new float[] { 10, 0, 0 }, Save("older", Cafe, 1, false, 100, 10, 0, 0), Save("newer", Intro, 1, false, 300),
             Save("middle", Intro, 1, false, 200));
         OpenMenu();
         Run("click Btn_Save");
         InOrder(Look(), "text [1]:newer", "text [1]:middle", "text [1]:older");
-        Assert.Contains("text 没有好感度数据", Run("click Btn_AffectionTab", "look"));
+        string affection = Run("click Btn_AffectionTab", "look");
+        Assert.Contains("text Lin Xia:10%", affection);
+        Assert.DoesNotContain("[1]:", affection);
+        Assert.All(new[] { "Btn_Resume", "Btn_Delete", "Btn_ShowAffection" }, button => Assert.DoesNotContain(button, affection));
 
         Run("click Btn_StoryTab", "click Btn_Delete#2");
         InOrder(Look(), "text [1]:newer", "text [1]:older");
@@ -43,6 +46,8 @@ public class SaveTests : GameTest
 
         Assert.DoesNotContain("Value 10", Run("click Btn_ShowAffection", "look")); // the newer save's own values
         Assert.Contains("text [1]:older", Run("click Btn_Return", "look"));
+        Assert.Contains("text 没有好感度数据", Run("click Btn_AffectionTab", "look")); // the newer save's values are live now
+        Run("click Btn_StoryTab");
         InOrder(Run("click Btn_ShowAffection#2", "look"), "text TOP1", "text Lin Xia", "text Affection 10%");
 
         Run("click Btn_Return");
