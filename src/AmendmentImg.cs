@@ -82,6 +82,9 @@ public class AmendmentImg : MonoBehaviour
             RenderTexture.active = rt;
             texture.ReadPixels(new Rect(0, 0, texture.width, texture.height), 0, 0);
             texture.Apply();
+            RenderTexture.active = null;
+            Destroy(rt);
+            Destroy(mm);
             return texture;
         }
 

@@ -81,7 +81,7 @@ public class ButtonClickChange : MonoBehaviour, IPointerExitHandler, IPointerEnt
                 Image img = _ThisBtn.transform.Find("按钮图").GetComponent<Image>();
                 if (img != null)
                 {
-                    img.color = new Color(img.color.r, img.color.g, img.color.b, img.color.a / 2f);
+                    img.color = new Color(img.color.r, img.color.g, img.color.b, 0.5f);
                 }
             }
         }

@@ -111,8 +111,8 @@ public class ChatItem : MonoBehaviour
         }
         else
         {
-            // Switching to another speaker forces the text view, but chatType keeps its value, so
-            // OnAlterButtonClick still sends by the former type.
+            // Another speaker only sends text, so the text view is forced and sent as text.
+            chatType = ChatType.TextMode;
             _img.color = Color.cyan;
             _ChatTypeInputField.gameObject.SetActive(false);
             _InputFieldTextMode.gameObject.SetActive(true);

@@ -363,8 +363,8 @@ public class LocalizationManager : MonoBehaviour
     }
     
     /// <summary>
-    /// Creates the shared TMP font from the first loaded font whose name matches; customBaseFont
-    /// stays as it was if none matches.
+    /// Creates the shared TMP font from the first loaded font whose name matches; customFont and
+    /// customBaseFont stay as they were if none matches.
     /// </summary>
     public void CreateLocalizationFont()
     {
@@ -378,6 +378,7 @@ public class LocalizationManager : MonoBehaviour
                 break;
             }
         }
+        if (myTtf == null) return;
         TMP_FontAsset dynamicFont = TMP_FontAsset.CreateFontAsset(myTtf);
         dynamicFont.atlasPopulationMode = AtlasPopulationMode.Dynamic;
 

@@ -186,7 +186,7 @@ public class PhoneUI : MonoBehaviour
         // seconds have passed.
         if (timeBtnClick <= 0 && optionObj != null && chatQue.Count == 0)
         {
-            optionObj.GetComponent<Button>().interactable = true;
+            foreach (Transform option in chooseList) option.GetComponent<Button>().interactable = true;
             timeBtnClick = 2.0f;
         }
         // While the mouse is held, the user's scroll position is recorded; otherwise it is forced
@@ -274,18 +274,17 @@ public class PhoneUI : MonoBehaviour
             // for example "Yes#No" with "5|8".
             string[] options = str[1].Split("#");
             string[] NextChatID = chatDetails.NextChatID.Split("|");
-            // Only one button is created, before the loop, so every AddOnClick call renames and
-            // adds a listener to that same object; its final name is the last option's ID.
-            optionObj = Instantiate(chooseItem, chooseList);
+            // Each option gets its own button, named by the ID that option leads to.
             void AddOnClick(int index)
             {
+                optionObj = Instantiate(chooseItem, chooseList);
                 optionObj.name = NextChatID[index];
                 optionObj.GetComponent<Button>().interactable = false;
                 string optionStr = options[index];
                 LocalizationManager.Instance.SetupButton(optionObj.GetComponent<Button>(), "phone_btn_reply", 28, new Color(0.4f, 0.57f, 0.5f));
                 optionObj.GetComponent<Button>().onClick.AddListener(() =>
                 {
-                    dicChatID[curDialogueDetail.ChatName].Add(optionStr + "|" + optionObj.name);
+                    dicChatID[curDialogueDetail.ChatName].Add(optionStr + "|" + NextChatID[index]);
 
                     var obj = Instantiate(chatItemRight, chatList);
                     obj.SetActive(false);
@@ -301,7 +300,7 @@ public class PhoneUI : MonoBehaviour
                         Destroy(chooseList.GetChild(j).gameObject);
                     }
 
-                    if (optionObj.name == "-1")
+                    if (NextChatID[index] == "-1")
                     {
                         if (dicHasNewMsg.ContainsKey(curDialogueDetail.ChatName) && dicHasNewMsg[curDialogueDetail.ChatName])
                         {
@@ -312,9 +311,9 @@ public class PhoneUI : MonoBehaviour
                         friendList.GetChild(dialogueDetailList.IndexOf(curDialogueDetail)).GetChild(2).GetComponent<TextMeshProUGUI>().text = optionStr;
                     }
                     openChat = true;
-                    // A name of "-1" parses to ChatID -1, which normally has no entry, so the
+                    // An ID of "-1" parses to ChatID -1, which normally has no entry, so the
                     // recursive call then stops.
-                    curChatID = int.Parse(optionObj.name);
+                    curChatID = int.Parse(NextChatID[index]);
                     AddChatContent();
                 });
             }
@@ -372,9 +371,15 @@ public class PhoneUI : MonoBehaviour
 
     public void ClearAllChatItem()
     {
+        // The queued bubbles and reply buttons belong to the chat that is cleared.
+        chatQue.Clear();
         for (int i = 0; i < chatList.childCount; i++)
         {
             Destroy(chatList.GetChild(i).gameObject);
+        }
+        for (int i = 0; i < chooseList.childCount; i++)
+        {
+            Destroy(chooseList.GetChild(i).gameObject);
         }
     }
 }

@@ -84,10 +84,10 @@ public class SubtitleInjector : MonoBehaviour
                 break;
             }
         }
-        // If no loaded font's name matches, myTtf stays null and is passed to CreateFontAsset as
-        // is.
-        TMP_FontAsset fontAsset = TMP_FontAsset.CreateFontAsset(myTtf);
-        fontAsset.atlasPopulationMode = AtlasPopulationMode.Dynamic;
+        // If no loaded font's name matches, no font asset is made and the labels keep their default.
+        TMP_FontAsset fontAsset = myTtf == null ? null : TMP_FontAsset.CreateFontAsset(myTtf);
+        if (fontAsset != null)
+            fontAsset.atlasPopulationMode = AtlasPopulationMode.Dynamic;
 
         GameObject rootObj = new GameObject("SubtitleRoot", typeof(RectTransform));
         subtitleRoot = rootObj.GetComponent<RectTransform>();
@@ -170,9 +170,8 @@ public class SubtitleInjector : MonoBehaviour
         if (!File.Exists(path)) return;
 
         string content = File.ReadAllText(path);
-        // Blocks are split on one blank line only, so extra blank lines give empty blocks that
-        // fail the three-line check below.
-        string[] blocks = System.Text.RegularExpressions.Regex.Split(content, "\r\n\r\n|\n\n");
+        // Blocks are split on one or more blank lines.
+        string[] blocks = System.Text.RegularExpressions.Regex.Split(content, "(?:\r?\n){2,}");
 
         foreach (string b in blocks)
         {
@@ -182,11 +181,14 @@ public class SubtitleInjector : MonoBehaviour
 
             string[] times = System.Text.RegularExpressions.Regex.Split(lines[1], " --> ");
             if (times.Length != 2) continue;
+            // Position data may follow the end time; a cue with a malformed time is skipped.
+            if (!TimeSpan.TryParse(times[0].Replace(',', '.'), out TimeSpan start) ||
+                !TimeSpan.TryParse(times[1].Split(' ')[0].Replace(',', '.'), out TimeSpan end)) continue;
 
             currentSubtitles.Add(new SubtitleBlock
             {
-                Start = TimeSpan.Parse(times[0].Replace(',', '.')).TotalSeconds,
-                End = TimeSpan.Parse(times[1].Replace(',', '.')).TotalSeconds,
+                Start = start.TotalSeconds,
+                End = end.TotalSeconds,
                 Text = string.Join("\n", lines, 2, lines.Length - 2)
             });
         }

@@ -557,7 +557,7 @@ public class VideoController : Singleton<VideoController>
             if (Btn_Pause != null)
             {
                 Btn_Pause.gameObject.SetActive(show);
-                Btn_Pause.transform.GetComponent<Image>().sprite = _PlaySprite;
+                Btn_Pause.transform.GetComponent<Image>().sprite = isSpace ? _PlaySprite : _StopSprite;
             }
 
     }
@@ -636,7 +636,9 @@ public class VideoController : Singleton<VideoController>
     void PlayVideoByTime(double time)
     {
         videoPlayer.time = time;
-        // Playback resumes and the loop handler is reattached only in the seek-completed handler.
+        // Playback resumes and the loop handler is reattached only in the seek-completed handler,
+        // which is attached once however many seeks are pending.
+        videoPlayer.seekCompleted -= SeekCompletedEventHandler;
         videoPlayer.seekCompleted += SeekCompletedEventHandler;
     }
 

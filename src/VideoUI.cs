@@ -24,8 +24,8 @@ public class VideoUI : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Runs every frame while a target clip is set, so Invoke is queued again each frame and
-        // OpenUI fires repeatedly from 13 seconds on.
+        // Runs every frame while a target clip is set, so Invoke is queued again each frame; the
+        // first call opens the chapter screen, which destroys this screen and its pending calls.
         if (videoPlayer.url.Contains(targetPath) || videoPlayer.url.Contains(targetPathtwo))
         {
             Debug.Log("当前播放的视频是目标路径下的视频");
@@ -34,8 +34,7 @@ public class VideoUI : MonoBehaviour
             Image[] allImagesInChildren = GetComponentsInChildren<Image>(true);
             foreach (Image img in allImagesInChildren)
             {
-                // This line throws if an image under this object has no sprite.
-                Debug.Log("video image name:" + img.sprite.name);
+                Debug.Log("video image name:" + (img.sprite == null ? "" : img.sprite.name));
                 img.gameObject.SetActive(false);
             }
         }

@@ -42,7 +42,9 @@ public class ChapterTests : GameTest
         Run("click ChooserButton(Clone)");
         Assert.Contains("video c1_cafe.webm", Look());
         Assert.Equal(10, GameObject.Find("GameManager").GetComponent<GameData>().GetNPCValue("x|林夏"));
-        Assert.Contains("video c1_good.webm", Run("wait 5.5", "look")); // 林夏 > 5 takes 是
+        // A second seek before the first completes still ends the clip once.
+        Assert.Contains("video c1_good.webm", Run("key right", "key right", "wait 2.5", "look")); // 林夏 > 5 takes 是
+        Assert.Contains("text Ending 1: After school", Run("wait 7", "look"));
     }
 
     [Fact]
@@ -61,11 +63,12 @@ public class ChapterTests : GameTest
     public void SubtitlesFollowTheClipInTheCurrentLanguageAndF5Reloads()
     {
         OpenMenu();
+        foreach (var font in Resources.FindObjectsOfTypeAll<Font>()) font.name = "Arial"; // the subtitles' font is not loaded
         Run("click Btn_Setting", "toggle Toggle_zh", "click Btn_Return", "click Btn_NewGame", "click Chapter1/Btn_Play");
         Assert.Contains("text 铃声响了。", Run("wait 0.5", "look"));
         Assert.Contains("text 放学后去哪儿？", Run("wait 2", "look"));
 
-        // Blocks split on one blank line; a block without a timing line is skipped; text may span lines.
+        // Blocks split on blank lines; a block without a timing line is skipped; text may span lines.
         File.WriteAllText(Path.Combine(DataPath, "StreamingAssets/Subtitles/zh/c1_intro.srt"),
             "1\n00:00:00,000 --> 00:00:09,000\n第一行\n第二行\n\nbroken block\n\n\n2\n00:00:00,000 --> 00:00:09,000\n没有\n");
         Assert.Contains("text 第一行 / 第二行", Run("key f5", "look"));
@@ -74,13 +77,27 @@ public class ChapterTests : GameTest
     [Fact]
     public void StoryEventOpensThePhoneChatWithBubblesReplyPopupsAndBackResumes()
     {
+        // Lin Xia's reply line offers a second option, which ends the chat.
+        string chats = Path.Combine(DataPath, "Resources/DialogueData_SO.json"), lines = Path.Combine(DataPath, "StreamingAssets/UI/en/DialogueData_SO.json");
+        File.WriteAllText(chats, File.ReadAllText(chats).Replace("\"NextChatID\": \"4\"", "\"NextChatID\": \"4|-1\""));
+        File.WriteAllText(lines, File.ReadAllText(lines).Replace("2|Just got home", "2|Just got home#Not yet"));
         OpenChapter1();
         InOrder(Run("wait 3.5", "key 2", "look"), "video c1_home.webm", "stopped",
             "text Chats", "text Lin Xia", "text Are you home yet?", "text Su Qing", "text See you tomorrow!");
         Assert.True(Game.Instance.isChat);
 
-        InOrder(Run("click FriendItem(Clone)", "look"), "text Lin Xia", "text Are you home yet?", "button ImagePart", "button 4 [disabled]");
-        InOrder(Run("wait 2", "click 4", "wait 1", "look"), "button Btn_Continue", "text Just got home", "button ImagePart");
+        InOrder(Run("click FriendItem(Clone)", "look"), "text Lin Xia", "text Are you home yet?", "button ImagePart", "button 4 [disabled]", "button -1 [disabled]");
+        Assert.Empty(Resources.FindObjectsOfTypeAll<RenderTexture>()); // the images' resampling released its targets
+        Assert.Null(RenderTexture.active);
+        // Another chat shows neither the reply buttons nor the queued bubbles of the chat left.
+        Assert.DoesNotContain("button 4", Run("click Btn_BackToFriend", "click FriendItem(Clone)#2", "look"));
+        Run("click Btn_BackToFriend", "click FriendItem(Clone)", "wait 2", "click 4", "click Btn_BackToFriend", "click FriendItem(Clone)#2", "wait 2");
+        Assert.DoesNotContain("Just got home", Look());
+        Run("click Btn_BackToFriend", "click FriendItem(Clone)");
+
+        string replied = Run("wait 2", "click 4", "wait 1", "look");
+        InOrder(replied, "button Btn_Continue", "text Just got home", "button ImagePart");
+        Assert.DoesNotContain("Not yet", replied);
 
         Assert.Contains("image photo1", Run("click ImagePart", "wait 1", "look"));
         Run("click Btn_Close", "wait 1");

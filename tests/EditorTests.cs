@@ -25,6 +25,8 @@ public class EditorTests : GameTest
         Assert.Equal(new[] { "2", "3", "-1" }, chat.ChatContent.Select(c => c.NextChatID));
         Run("type TextInput#2 Changed", "click Btn_Alter#2");
         Assert.Equal(new[] { "1|hello", "2|Changed", "1|" }, chat.ChatContent.Select(c => c.ChatContent));
+        Run("pick Speaker#3 1", "type TextInput#3 Bye", "click Btn_Alter#3"); // the player's line is text
+        Assert.Equal(("2|Bye", ChatType.TextMode), (chat.ChatContent[2].ChatContent, chat.ChatContent[2].chatType));
 
         Run("click Btn_NewChat");
         Assert.Equal(new[] { "2", "3", "4", "-1" }, chat.ChatContent.Select(c => c.NextChatID));

@@ -405,6 +405,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
             if (m_Active == value) return;
             bool was = activeInHierarchy;
             m_Active = value;
@@ -751,6 +752,12 @@ namespace UnityEngine
     }
 
     // ---- plain holders for what rendering and sound would use ----
+
+    /// <summary>Thrown when a destroyed object is used.</summary>
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
 
     public class Font : Object
     {

@@ -11,7 +11,8 @@ namespace TMPro
     public class TMP_FontAsset : Object
     {
         public AtlasPopulationMode atlasPopulationMode;
-        public static TMP_FontAsset CreateFontAsset(Font font) => new TMP_FontAsset { name = font == null ? "" : font.name };
+        /// <summary>Without a font there is no face to load, so no asset is made.</summary>
+        public static TMP_FontAsset CreateFontAsset(Font font) => font == null ? null : new TMP_FontAsset { name = font.name };
     }
 
     public static class ShaderUtilities
