@@ -200,13 +200,12 @@ public class DirectoryUI : MonoBehaviour
     private Button webURLBtn;
     private Button HandleUnnamedButton()
     {
-        // Includes inactive children, and goOnGameBtn is not in the skip list, so the order of
-        // children decides which button is returned.
+        // Includes inactive children; the one button outside the skip list is the web link.
         var allButtons = GetComponentsInChildren<Button>(true);
 
         foreach (var btn in allButtons)
         {
-            if (btn == newGameBtn || btn == saveBtn ||
+            if (btn == newGameBtn || btn == saveBtn || btn == goOnGameBtn ||
                 btn == rankBtn || btn == infoBtn ||
                 btn == settingBtn || btn == quitGameBtn)
                 continue;

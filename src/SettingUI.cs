@@ -80,6 +80,9 @@ public class SettingUI : MonoBehaviour
         toggleVoice.isOn = !Singleton<SoundManager>.Instance.IsOnVoice;
         voiceSlider.value = Singleton<SoundManager>.Instance.VolumeVoice;
 
+        toggleBGM.isOn = !Singleton<SoundManager>.Instance.IsOnBGM;
+        bgmSlider.value = Singleton<SoundManager>.Instance.VolumeBGM;
+
         // The language grid is placed under the sound-effects label, so that label must have been
         // found in Awake.
         AddLanguageToggles(_settings_master_sfx.transform);

@@ -40,9 +40,7 @@ public class UI_PhoneEditor : Singleton<UI_PhoneEditor>
                 for (int j = 0; j < _dialogueDataSo.dialogueDetails[i].ChatContent.Count; j++)
                 {
                     GameObject go = Instantiate(_ChatGo, _content);
-                    // Items are filled from dialogueDetails[0] while the loop matched ID == 1, so
-                    // this works only while entry 0 has ID 1.
-                    go.GetComponent<ChatItem>().SetChatData(j+1,_dialogueDataSo.dialogueDetails[0].ChatContent[j]);
+                    go.GetComponent<ChatItem>().SetChatData(j+1,_dialogueDataSo.dialogueDetails[i].ChatContent[j]);
                 }
             }
         }
@@ -80,15 +78,13 @@ public class UI_PhoneEditor : Singleton<UI_PhoneEditor>
             if (_dialogueDataSo.dialogueDetails[i].ID == currentChat)
             {
                 Debug.Log(_dialogueDataSo.dialogueDetails[i].ID.ToString() + "----" + currentChat.ToString());
-                // The content is read by position currentChat - 1, not by the matched index i, so
-                // an entry's position must equal its ID minus one.
-                for (int j = 0; j < _dialogueDataSo.dialogueDetails[currentChat - 1].ChatContent.Count; j++)
+                for (int j = 0; j < _dialogueDataSo.dialogueDetails[i].ChatContent.Count; j++)
                 {
                     GameObject go = Instantiate(_ChatGo, _content);
-                    go.GetComponent<ChatItem>().SetChatData(j+1,_dialogueDataSo.dialogueDetails[currentChat - 1].ChatContent[j]);
+                    go.GetComponent<ChatItem>().SetChatData(j+1,_dialogueDataSo.dialogueDetails[i].ChatContent[j]);
                 }
-                headUrlInp.text = _dialogueDataSo.dialogueDetails[currentChat - 1].HeadUrl;
-                playerHeadUrlInp.text = _dialogueDataSo.dialogueDetails[currentChat - 1].PlayerHeadUrl;
+                headUrlInp.text = _dialogueDataSo.dialogueDetails[i].HeadUrl;
+                playerHeadUrlInp.text = _dialogueDataSo.dialogueDetails[i].PlayerHeadUrl;
             }
         }
         _dialogueDro.captionText.text = _dialogueDro.options[_dialogueDro.value].text;
