@@ -81,13 +81,13 @@ public class ChapterChooser : MonoBehaviour,ISaveable
             }
             else
             {
-                var test = GameObject.Find("UI_Chapters(Clone)").transform.Find("GoOnMgr").GetComponent<GoOnMgr>()._Content;
+                var goOnContent = GameObject.Find("UI_Chapters(Clone)").transform.Find("GoOnMgr").GetComponent<GoOnMgr>()._Content;
                 // Clears entries from an earlier open before Init(i) fills the list again.
-                if(test.childCount>0)
+                if(goOnContent.childCount>0)
                 {
-                    for(int j=test.childCount-1;j>=0;j--)
+                    for(int j=goOnContent.childCount-1;j>=0;j--)
                     {
-                        Destroy(test.GetChild(j).gameObject);
+                        Destroy(goOnContent.GetChild(j).gameObject);
                     }
                 }
                 // One level marked isEnding is enough to open the list.
@@ -135,7 +135,7 @@ public class ChapterChooser : MonoBehaviour,ISaveable
     /// <summary>
     /// Starts chapter i like OnChooseChapter does, but keeps the current favorability scores.
     /// </summary>
-    public void OnGoNoChapter(int i)
+    public void OnGoOnChapter(int i)
     {
         SaveLoadManager.Instance.currentLevel = i;
         CurChapter = i;

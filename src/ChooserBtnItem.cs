@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Debug = UnityEngine.Debug;
 
 /// <summary>
-/// Once SetKeyDate has run, pressing keyStr acts like clicking the button.
+/// Once SetKeyData has run, pressing keyStr acts like clicking the button.
 /// </summary>
 public class ChooserBtnItem : MonoBehaviour
 {
@@ -13,12 +13,12 @@ public class ChooserBtnItem : MonoBehaviour
 
     public string keyStr;
 
-    private bool keyStar;
+    private bool keySet;
     //选项编辑器的选项预设脚本
     
     void Update()
     {
-        if (!keyStar)
+        if (!keySet)
         {
             return;
         }
@@ -34,10 +34,10 @@ public class ChooserBtnItem : MonoBehaviour
         this.gameObject.SetActive(false);
     }
 
-    public void SetKeyDate(string str)
+    public void SetKeyData(string str)
     {
         
         keyStr = str;
-        keyStar = true;
+        keySet = true;
     }
 }

@@ -66,7 +66,7 @@ public class Game : MonoBehaviour
                 default:
                     // amount is parsed with float.Parse. A missing third field or a non-number
                     // throws and stops the remaining events.
-                    _gameData.UpdateCharecterValue(string.Format("{0}|{1}", eventContent.Split('|')[0], eventContent.Split('|')[1]), float.Parse(eventContent.Split('|')[2]));
+                    _gameData.UpdateCharacterValue(string.Format("{0}|{1}", eventContent.Split('|')[0], eventContent.Split('|')[1]), float.Parse(eventContent.Split('|')[2]));
                     break;
             }
         }

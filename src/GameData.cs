@@ -27,7 +27,7 @@ public class GameData : MonoBehaviour
 
     /// <param name="key"></param>
     /// <param name="value"></param>
-    public void UpdateCharecterValue(string key, float value)
+    public void UpdateCharacterValue(string key, float value)
     {
         Debug.Log($"key:{key},value{value}");
         // key must be "x|roleName"; a key with no '|' throws. Roles whose score is already below 0

@@ -18,8 +18,7 @@ public class GoOnItemBtn : MonoBehaviour
         //日期初始时间
         System.DateTime date = new System.DateTime(1970, 1, 1);
         date = date.AddSeconds(time);
-        string strR = date.ToString("yyyy-MM-dd HH:mm:ss");
-        _datatime_txt.text = strR;
+        _datatime_txt.text = date.ToString("yyyy-MM-dd HH:mm:ss");
         LocalizationManager localization = LocalizationManager.Instance;
         string fromChapter = localization.GetLocalizedString("从第");
         string chapter = localization.GetLocalizedString("章:");
@@ -36,7 +35,7 @@ public class GoOnItemBtn : MonoBehaviour
     {
         // Past chapter 8 the player resumes the saved chapter itself instead of moving on to the
         // next one; levelNum 8 maps to 9, while 9 stays 9.
-        if ((_level.levelNum + 1) > 8)
+        if ((_level.levelNum + 1) > GameData.CHAPTER_COUNT)
         {
             //库赋值
             for (int i = 0; i < ChapterChooser.Instance._LevelData.Favorabilities.Count; i++)
@@ -47,7 +46,7 @@ public class GoOnItemBtn : MonoBehaviour
                     _level._favorabilitiesLts[i];
             }
             //调到保存的章节
-            ChapterChooser.Instance.OnGoNoChapter(_level.levelNum);
+            ChapterChooser.Instance.OnGoOnChapter(_level.levelNum);
         }
         else
         {
@@ -56,7 +55,7 @@ public class GoOnItemBtn : MonoBehaviour
                 ChapterChooser.Instance._LevelData.Favorabilities[i].favorabilityData =
                     _level._favorabilitiesLts[i];
             }
-            ChapterChooser.Instance.OnGoNoChapter(_level.levelNum+1);
+            ChapterChooser.Instance.OnGoOnChapter(_level.levelNum+1);
         }
     }
 }

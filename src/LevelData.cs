@@ -34,7 +34,7 @@ public class LevelData : ScriptableObject
                     Levels[i]._favorabilitiesLts = _favorabilitiesLts;
                     Levels[i].curDateTime = GetTimeStamp();
                     Levels[i].isEnding = isEnding;
-                    // Once isNew is stored as true the slot stops matching line 532, and the next
+                    // Once isNew is stored as true the slot stops matching the check above, and the next
                     // save with the same name adds a new slot.
                     Levels[i].isGoOn = isNew;
                     isSaved = true;

@@ -350,14 +350,14 @@ public class LocalizationManager : MonoBehaviour
         }
     }
 
-    public void SetButtonOverflow(Button button, bool horizontal, bool veritical)
+    public void SetButtonOverflow(Button button, bool horizontal, bool vertical)
     {
         Text text = button.GetComponentInChildren<Text>();
         if (text != null)
         {
             if (horizontal == true)
                 text.horizontalOverflow = HorizontalWrapMode.Overflow;
-            if (veritical == true)
+            if (vertical == true)
                 text.verticalOverflow = VerticalWrapMode.Overflow;
         }
     }

@@ -51,11 +51,11 @@ public class PhoneUI : MonoBehaviour
 
             // Returning to a paused video resumes it. isChat is cleared first so resuming does not
             // trigger phone removal.
-            if (UIController.Instance.CurrenUIObj.name == "UI_Video(Clone)" && Game.Instance.currentNode.VideoName != "null")
+            if (UIController.Instance.CurrentUIObj.name == "UI_Video(Clone)" && Game.Instance.currentNode.VideoName != "null")
             {
                 //Lazy:将Game.isChat设为false，避免触发RemovePhone
                 Game.Instance.isChat = false;
-                UIController.Instance.CurrenUIObj.GetComponent<VideoController>().OnClickPlay();
+                UIController.Instance.CurrentUIObj.GetComponent<VideoController>().OnClickPlay();
             }
             Destroy(gameObject);
         });
@@ -79,13 +79,13 @@ public class PhoneUI : MonoBehaviour
                 break;
             }
         }
-        foreach (TextMeshProUGUI btn in friend.GetComponentsInChildren<TextMeshProUGUI>(true))
+        foreach (TextMeshProUGUI label in friend.GetComponentsInChildren<TextMeshProUGUI>(true))
         {
             // Finds the chat title label by its current default text, so it must run before
             // anything localizes that label.
-            if (btn.text == "聊天")
+            if (label.text == "聊天")
             {
-                _phone_chat_title = btn;
+                _phone_chat_title = label;
                 break;
             }
         }
@@ -273,18 +273,18 @@ public class PhoneUI : MonoBehaviour
             // Type "2" holds options joined by '#' with next IDs joined by '|', matched by index,
             // for example "Yes#No" with "5|8".
             string[] options = str[1].Split("#");
-            string[] NextChatID = chatDetails.NextChatID.Split("|");
+            string[] nextChatIDs = chatDetails.NextChatID.Split("|");
             // Each option gets its own button, named by the ID that option leads to.
             void AddOnClick(int index)
             {
                 optionObj = Instantiate(chooseItem, chooseList);
-                optionObj.name = NextChatID[index];
+                optionObj.name = nextChatIDs[index];
                 optionObj.GetComponent<Button>().interactable = false;
                 string optionStr = options[index];
                 LocalizationManager.Instance.SetupButton(optionObj.GetComponent<Button>(), "phone_btn_reply", 28, new Color(0.4f, 0.57f, 0.5f));
                 optionObj.GetComponent<Button>().onClick.AddListener(() =>
                 {
-                    dicChatID[curDialogueDetail.ChatName].Add(optionStr + "|" + NextChatID[index]);
+                    dicChatID[curDialogueDetail.ChatName].Add(optionStr + "|" + nextChatIDs[index]);
 
                     var obj = Instantiate(chatItemRight, chatList);
                     obj.SetActive(false);
@@ -300,7 +300,7 @@ public class PhoneUI : MonoBehaviour
                         Destroy(chooseList.GetChild(j).gameObject);
                     }
 
-                    if (NextChatID[index] == "-1")
+                    if (nextChatIDs[index] == "-1")
                     {
                         if (dicHasNewMsg.ContainsKey(curDialogueDetail.ChatName) && dicHasNewMsg[curDialogueDetail.ChatName])
                         {
@@ -313,7 +313,7 @@ public class PhoneUI : MonoBehaviour
                     openChat = true;
                     // An ID of "-1" parses to ChatID -1, which normally has no entry, so the
                     // recursive call then stops.
-                    curChatID = int.Parse(NextChatID[index]);
+                    curChatID = int.Parse(nextChatIDs[index]);
                     AddChatContent();
                 });
             }

@@ -59,7 +59,7 @@ public class RankUI : MonoBehaviour
         Btn_Setting.onClick.RemoveAllListeners();
     }
 
-    private Text quitText;
+    private Text titleText;
     private void CreateHeaderTitle()
     {
         Image headerImg = null;
@@ -75,7 +75,7 @@ public class RankUI : MonoBehaviour
             }
         }
 
-        Font tempfont = null;
+        Font targetFont = null;
         // Searches fonts already loaded in memory. If no name matches, the font stays null and the
         // Text falls back to the default.
         var fonts = Resources.FindObjectsOfTypeAll<Font>();
@@ -83,20 +83,18 @@ public class RankUI : MonoBehaviour
         {
             if (font.name.Contains("YouSheYuFeiTeJianKangTi-2"))
             {
-                tempfont = font;
+                targetFont = font;
                 break;
             }
         }
 
         //--------在clone的UI下添加文本--------
-        GameObject quitTextGameObj = new GameObject("Text");
-        // Named rectTransform, but it holds the Text component; adding a UI component also gives
-        // the object a RectTransform.
-        var rectTransform = quitTextGameObj.AddComponent<Text>();
+        GameObject titleTextGameObj = new GameObject("Text");
+        // Adding a UI component also gives the object a RectTransform.
+        titleText = titleTextGameObj.AddComponent<Text>();
 
-        quitText = rectTransform;
-        rectTransform.transform.SetParent(headerImg.transform, false);//将“退出”的text游戏物体放在头部标题clone处
-        var tmpRect = rectTransform.GetComponent<RectTransform>();
+        titleText.transform.SetParent(headerImg.transform, false);//将“退出”的text游戏物体放在头部标题clone处
+        var tmpRect = titleText.GetComponent<RectTransform>();
 
         //设置头部标题大小、位置
         tmpRect.sizeDelta = new Vector2(260, 40);
@@ -104,17 +102,16 @@ public class RankUI : MonoBehaviour
         tmpRect.anchorMax = new Vector2(0.5f, 0.5f);  //锚定为居中显示
         tmpRect.anchoredPosition = Vector2.zero;  //锚定点在（0,0）始终居中
         tmpRect.transform.localPosition += new Vector3(0.0f, 0.0f, 0.0f); //随Image的位置偏移量
-        var LocManager = LocalizationManager.Instance;
         // Set once in Awake, so a language change while this screen stays alive does not update
         // the title.
-        quitText.text = LocManager.GetLocalizedString("menu_rank");
-        quitText.fontSize = 30;
-        quitText.font = tempfont;
-        quitText.color = new Color(0.4f, 0.57f, 0.5f);
-        quitText.alignment = TextAnchor.MiddleCenter;
-        quitText.horizontalOverflow = HorizontalWrapMode.Wrap;
-        rectTransform.transform.localScale = Vector3.one;
-        rectTransform.gameObject.SetActive(true);
+        titleText.text = LocalizationManager.Instance.GetLocalizedString("menu_rank");
+        titleText.fontSize = 30;
+        titleText.font = targetFont;
+        titleText.color = new Color(0.4f, 0.57f, 0.5f);
+        titleText.alignment = TextAnchor.MiddleCenter;
+        titleText.horizontalOverflow = HorizontalWrapMode.Wrap;
+        titleText.transform.localScale = Vector3.one;
+        titleText.gameObject.SetActive(true);
         //------------------------------------
     }
 

@@ -157,7 +157,7 @@ public class SaveUI : MonoBehaviour
         if (_LevelData.Levels[index].Guid.Length < 20 && _LevelData.Levels[index].isEnding)
         {
             _TipsWnd.AddTips("Save guid corrupt, starting next chapter from end");
-            _chapterChooser.OnGoNoChapter(_LevelData.Levels[index].levelNum + 1);
+            _chapterChooser.OnGoOnChapter(_LevelData.Levels[index].levelNum + 1);
         }
         else if (_LevelData.Levels[index].Guid.Length < 20)
         {

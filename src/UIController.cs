@@ -49,7 +49,7 @@ public class UIController : MonoBehaviour
     /// <summary>
     /// 当前UIObj
     /// </summary>
-    public GameObject CurrenUIObj
+    public GameObject CurrentUIObj
     {
         get { return _currentUIObj; }
     }
@@ -59,9 +59,9 @@ public class UIController : MonoBehaviour
     /// </summary>
     /// <param name="uiType"></param>
     /// <param name="img"></param>
-    /// <param name="siNew"></param>
+    /// <param name="isNew"></param>
     /// <returns></returns>
-    public GameObject OpenUI(UIType uiType, string img="", bool siNew = false)
+    public GameObject OpenUI(UIType uiType, string img="", bool isNew = false)
     {
         // The previous main screen is destroyed before the new one is made, so only one stays.
         if (null != _currentUIObj)
@@ -84,15 +84,15 @@ public class UIController : MonoBehaviour
                 break;
             case UIType.Rank:
                 _currentUIObj = Instantiate(rankUI, uiRoot);
-                if (siNew)                                             
+                if (isNew)                                             
                 {
                     _currentUIObj.GetComponent<RankUI>()._resSave = true;
                 }
                 break;
             case UIType.Chapter:
                 _currentUIObj = Instantiate(chapterUI, uiRoot);
-                _currentUIObj.GetComponent<ChaptersUI>().isNew = siNew;
-                ChapterChooser.Instance.isNew = siNew;
+                _currentUIObj.GetComponent<ChaptersUI>().isNew = isNew;
+                ChapterChooser.Instance.isNew = isNew;
                 break;
             case UIType.CharacterInfo:
                 _currentUIObj = Instantiate(characterInfoListUI, uiRoot);

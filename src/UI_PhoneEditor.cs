@@ -99,16 +99,16 @@ public class UI_PhoneEditor : Singleton<UI_PhoneEditor>
     /// <param name="str"></param>
     public void AlterChatData(ChatType chatType,int id,string objStr ,string str)
     {
-        CALVADOR.Data.DialogueDetails DialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
-        for (int i = 0; i < DialogData.ChatContent.Count; i++)
+        DialogueDetails dialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
+        for (int i = 0; i < dialogData.ChatContent.Count; i++)
         {
-            if (DialogData.ChatContent[i].ChatID == id)
+            if (dialogData.ChatContent[i].ChatID == id)
             {
                 // Stored as "objStr|str"; every entry whose ChatID equals id is changed, not just
                 // the first.
-                DialogData.ChatContent[i].ChatContent = objStr + "|"+str;
+                dialogData.ChatContent[i].ChatContent = objStr + "|"+str;
                 Debug.Log(objStr + "|" + str);
-                DialogData.ChatContent[i].chatType = chatType;
+                dialogData.ChatContent[i].chatType = chatType;
                 _TipsWnd.AddTips("修改成功！");
             }
         }
@@ -122,16 +122,16 @@ public class UI_PhoneEditor : Singleton<UI_PhoneEditor>
     /// <param name="imgUrl"></param>
     public void AlterImgMode(ChatType chatType, int id, string objStr, string imgUrl)
     {
-        CALVADOR.Data.DialogueDetails DialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
-        for (int i = 0; i < DialogData.ChatContent.Count; i++)
+        DialogueDetails dialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
+        for (int i = 0; i < dialogData.ChatContent.Count; i++)
         {
-            if (DialogData.ChatContent[i].ChatID == id)
+            if (dialogData.ChatContent[i].ChatID == id)
             {
-                DialogData.ChatContent[i].imageUrl = imgUrl;
+                dialogData.ChatContent[i].imageUrl = imgUrl;
                 // Image and video entries keep a trailing "|" with an empty text part.
-                DialogData.ChatContent[i].ChatContent = objStr + "|";
+                dialogData.ChatContent[i].ChatContent = objStr + "|";
                 Debug.Log(imgUrl + "|" + imgUrl);
-                DialogData.ChatContent[i].chatType = chatType;
+                dialogData.ChatContent[i].chatType = chatType;
                 _TipsWnd.AddTips("修改成功！");
 
             }
@@ -147,16 +147,16 @@ public class UI_PhoneEditor : Singleton<UI_PhoneEditor>
     /// <param name="videoUrl"></param>
     public void AlterVideoMode(ChatType chatType, int id, string objStr, string imgUrl,string videoUrl)
     {
-        CALVADOR.Data.DialogueDetails DialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
-        for (int i = 0; i < DialogData.ChatContent.Count; i++)
+        DialogueDetails dialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
+        for (int i = 0; i < dialogData.ChatContent.Count; i++)
         {
-            if (DialogData.ChatContent[i].ChatID == id)
+            if (dialogData.ChatContent[i].ChatID == id)
             {
-                DialogData.ChatContent[i].imageUrl = imgUrl;
-                DialogData.ChatContent[i].videoUrl = videoUrl;
-                DialogData.ChatContent[i].ChatContent = objStr + "|";
+                dialogData.ChatContent[i].imageUrl = imgUrl;
+                dialogData.ChatContent[i].videoUrl = videoUrl;
+                dialogData.ChatContent[i].ChatContent = objStr + "|";
                 Debug.Log(imgUrl + "|" + imgUrl);
-                DialogData.ChatContent[i].chatType = chatType;
+                dialogData.ChatContent[i].chatType = chatType;
                 _TipsWnd.AddTips("修改成功！");
 
             }
@@ -168,29 +168,28 @@ public class UI_PhoneEditor : Singleton<UI_PhoneEditor>
     /// <param name="id"></param>
     public void DelChatData(int id)
     {
-        CALVADOR.Data.DialogueDetails DialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
-        if (DialogData == null)
+        DialogueDetails dialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
+        if (dialogData == null)
         {
             _TipsWnd.AddTips("删除数据出现问题！");
             return;
         }
         // The id is treated as a one-based position, so it must fall between 1 and Count.
-        DialogData.ChatContent.RemoveAt(id - 1);
+        dialogData.ChatContent.RemoveAt(id - 1);
         // The entries after the removed one move down by one ID, and their NextChatID moves down
         // too. Example: after deleting 2 of 4, the old entry 3 becomes ID 2 with next "3".
         // NextChatID must parse as an int.
-        for (int i = id - 1; i < DialogData.ChatContent.Count; i++)
+        for (int i = id - 1; i < dialogData.ChatContent.Count; i++)
         {
-            DialogData.ChatContent[i].ChatID = DialogData.ChatContent[i].ChatID - 1;
-            int a = int.Parse(DialogData.ChatContent[i].NextChatID);
-            DialogData.ChatContent[i].NextChatID = (a-1).ToString();
+            dialogData.ChatContent[i].ChatID = dialogData.ChatContent[i].ChatID - 1;
+            dialogData.ChatContent[i].NextChatID = (int.Parse(dialogData.ChatContent[i].NextChatID) - 1).ToString();
         }
         _TipsWnd.AddTips("删除成功！");
 
-        if (DialogData.ChatContent.Count > 0)
+        if (dialogData.ChatContent.Count > 0)
         {
             // The new last entry ends the chain with "-1".
-            DialogData.ChatContent[DialogData.ChatContent.Count - 1].NextChatID = "-1";
+            dialogData.ChatContent[dialogData.ChatContent.Count - 1].NextChatID = "-1";
         }
         // The rows are rebuilt so that each keeps the ID of its own line.
         RefreshChat();
@@ -205,26 +204,26 @@ public class UI_PhoneEditor : Singleton<UI_PhoneEditor>
         // The view item is created before the null check, so it stays even when the data lookup
         // fails.
         GameObject go = Instantiate(_ChatGo, _content);
-        CALVADOR.Data.DialogueDetails DialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
-        if (DialogData == null)
+        DialogueDetails dialogData = _dialogueDataSo.GetDialogueDetails(currentChat);
+        if (dialogData == null)
         {
             _TipsWnd.AddTips("新建数据出现问题！");
             return;
         }
-        CALVADOR.Data.ChatDetails TransferChatDetails = new ChatDetails();
-        DialogData.ChatContent.Add(TransferChatDetails);
-        if (DialogData.ChatContent.Count > 1)
+        ChatDetails chatDetails = new ChatDetails();
+        dialogData.ChatContent.Add(chatDetails);
+        if (dialogData.ChatContent.Count > 1)
         {
             // Keeps the linear chain: the previous last entry now points to the new one. With
             // Count 3, entry 2 gets next "3" and the new entry is ID 3 with next "-1".
-            DialogData.ChatContent[DialogData.ChatContent.Count - 2].NextChatID = DialogData.ChatContent.Count.ToString();
-            DialogData.ChatContent[DialogData.ChatContent.Count - 2].ChatID = DialogData.ChatContent.Count - 1;
+            dialogData.ChatContent[dialogData.ChatContent.Count - 2].NextChatID = dialogData.ChatContent.Count.ToString();
+            dialogData.ChatContent[dialogData.ChatContent.Count - 2].ChatID = dialogData.ChatContent.Count - 1;
         }
-        DialogData.ChatContent[DialogData.ChatContent.Count - 1].NextChatID = "-1";
-        DialogData.ChatContent[DialogData.ChatContent.Count - 1].ChatID = DialogData.ChatContent.Count;
-        DialogData.ChatContent[DialogData.ChatContent.Count - 1].chatType = ChatType.TextMode;
-        DialogData.ChatContent[DialogData.ChatContent.Count - 1].ChatContent = "1|";
-        go.GetComponent<ChatItem>().SetChatData(DialogData.ChatContent.Count, TransferChatDetails);
+        dialogData.ChatContent[dialogData.ChatContent.Count - 1].NextChatID = "-1";
+        dialogData.ChatContent[dialogData.ChatContent.Count - 1].ChatID = dialogData.ChatContent.Count;
+        dialogData.ChatContent[dialogData.ChatContent.Count - 1].chatType = ChatType.TextMode;
+        dialogData.ChatContent[dialogData.ChatContent.Count - 1].ChatContent = "1|";
+        go.GetComponent<ChatItem>().SetChatData(dialogData.ChatContent.Count, chatDetails);
     }
 
     public void OnXiuGaiSaveHeadUrl()
@@ -240,17 +239,17 @@ public class UI_PhoneEditor : Singleton<UI_PhoneEditor>
     {
         if (index == 1)
         {
-            CALVADOR.Data.DialogueDetails DialogueData = _dialogueDataSo.GetDialogueDetails(currentChat);
+            DialogueDetails dialogueData = _dialogueDataSo.GetDialogueDetails(currentChat);
             // Previews the head image saved in the asset, loaded from Resources under "Head/"; the
             // input field text is not used here.
-            _hedaJY.sprite = Resources.Load<Sprite>("Head/" + DialogueData.HeadUrl);
+            _hedaJY.sprite = Resources.Load<Sprite>("Head/" + dialogueData.HeadUrl);
            
 
         }
         if (index == 2)
         {
-            CALVADOR.Data.DialogueDetails DialogueData = _dialogueDataSo.GetDialogueDetails(currentChat);
-            _hedaJY.sprite = Resources.Load<Sprite>("Head/" + DialogueData.PlayerHeadUrl);
+            DialogueDetails dialogueData = _dialogueDataSo.GetDialogueDetails(currentChat);
+            _hedaJY.sprite = Resources.Load<Sprite>("Head/" + dialogueData.PlayerHeadUrl);
         }
     }
 }

@@ -36,7 +36,7 @@ public class VideoChooser : MonoBehaviour
         button.gameObject.SetActive(true);
         // Key is the 1-based order of addition: the third button added since the last clear gets
         // "3".
-        button.GetComponent<ChooserBtnItem>().SetKeyDate(index.ToString());
+        button.GetComponent<ChooserBtnItem>().SetKeyData(index.ToString());
         ApplyLegacyShadow(button.GetComponentInChildren<Text>(), new Color(0, 0, 0, 1), new Vector2(3, -3));
         index += 1;
         return button;

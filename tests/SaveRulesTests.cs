@@ -80,8 +80,8 @@ public class AffectionRulesTests : GameTest
         var gameData = new GameObject("Game").AddComponent<GameData>();
         gameData._LevelData = levelData;
 
-        gameData.UpdateCharecterValue("favor|A", -5);
-        gameData.UpdateCharecterValue("favor|B", 10);
+        gameData.UpdateCharacterValue("favor|A", -5);
+        gameData.UpdateCharacterValue("favor|B", 10);
 
         Assert.Equal(0, gameData.GetNPCValue("x|A"));
         Assert.Equal(-1, gameData.GetNPCValue("x|B"));
