@@ -114,8 +114,7 @@ public class DirectoryUI : MonoBehaviour
         // new game while continue keeps them.
         for (int i = 0; i < Singleton<SaveLoadManager>.Instance._levelData.Favorabilities.Count; i++)
         {
-            var auxiliaryData = Singleton<SaveLoadManager>.Instance._levelData.Favorabilities[i];
-            auxiliaryData.favorabilityData = 0;
+            Singleton<SaveLoadManager>.Instance._levelData.Favorabilities[i].favorabilityData = 0;
         }
     }
 

@@ -10,7 +10,6 @@ public class FavorabilityItem : MonoBehaviour
     private Vector2 _max;
     public void SetData(string nameStr,string scorestr)
     {
-        LocalizationManager localization = LocalizationManager.Instance;
         nameText.text = LocalizationManager.Instance.GetLocalizedString(nameStr);
         // Best-fit is switched off and vertical overflow allowed so long localized names are not
         // shrunk or cut off.

@@ -42,10 +42,9 @@ public class OpeningVideo : MonoBehaviour
         Button[] childButtons = GetComponentsInChildren<Button>(true);
         
         // 找到第一个子按钮就返回
-        int buttonIndex = 0;
-        if (buttonIndex < childButtons.Length)
+        if (childButtons.Length > 0)
         {
-            Button button = childButtons[buttonIndex];
+            Button button = childButtons[0];
             Debug.Log($"Found unnamed button: {button.gameObject.name}");
             return button;
         }

@@ -60,8 +60,7 @@ public class RankItem : MonoBehaviour
             }
             _hgdSlider.value = (value / _percent);
         }
-        var localizationName = LocalizationManager.Instance.GetLocalizedString(_name);
-        _NameText.text = localizationName;
+        _NameText.text = LocalizationManager.Instance.GetLocalizedString(_name);
         // The clamp is repeated because the zero branch skips the earlier one.
         if (value >= 100)
         {

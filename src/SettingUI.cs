@@ -206,7 +206,6 @@ public class SettingUI : MonoBehaviour
     /// </summary>
     void ButtonGuideSetup()
     {
-        LocalizationManager loc = LocalizationManager.Instance;
         _settings_button_exit = Instantiate(_settings_button_guide, _settings_button_guide.transform.parent);
         _settings_button_exit.transform.localPosition += new Vector3(-100, 100, 0);
         _settings_button_exit.fontSize = 28;
@@ -317,13 +316,11 @@ public class SettingUI : MonoBehaviour
             toggle.isOn = (code == currentLang);
             toggle.SetIsOnWithoutNotify(code == currentLang);
 
-            // Copied per loop pass so each listener keeps its own language code.
-            string capturedCode = code;
             toggle.onValueChanged.AddListener(isOn =>
             {
                 // Only the toggle turned on reacts; the group also turns the previous one off,
                 // which is ignored.
-                if (isOn) { loc.SetLanguage(capturedCode); RefreshText(); }
+                if (isOn) { loc.SetLanguage(code); RefreshText(); }
             });
         }
     }

@@ -4,7 +4,6 @@ using System.IO;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static SubtitleInjector;
 
 /// <summary>
 /// Draws the subtitle line for the playing video from an SRT file picked by video name and

@@ -43,10 +43,6 @@ public class VideoController : Singleton<VideoController>
     int lastSavedChapter = -1;
     Coroutine buttonShowCounter;
 
-    public VideoController(Button btnPlay)
-    {
-    }
-
     private void Start()
     {
         // Added at runtime, so the subtitle component does not need to be on the scene object.
@@ -202,7 +198,6 @@ public class VideoController : Singleton<VideoController>
         // Detached before the new url and reattached below, so the handler is subscribed once and
         // does not fire while switching clips.
         videoPlayer.loopPointReached -= OnLoopPointReached;
-        string url;
         if (_mixed)
         {
             if (!videoName.Contains('.'))
@@ -222,8 +217,7 @@ public class VideoController : Singleton<VideoController>
 
             videoName += _Mp4 ? ".mp4" : ".webm";
         }
-        url = Path.Combine(Application.streamingAssetsPath, "Videos", videoName);
-        videoPlayer.url = url;
+        videoPlayer.url = Path.Combine(Application.streamingAssetsPath, "Videos", videoName);
         videoPlayer.Play();
         SetVideoVolume(Singleton<SoundManager>.Instance.VolumeMain, Singleton<SoundManager>.Instance.IsOnMain);
 
@@ -292,7 +286,6 @@ public class VideoController : Singleton<VideoController>
         }
         else
         {
-            bool c = ChapterChooser.Instance.isNew;
             UIController.Instance.OpenUI(UIType.Directory, "", false);
         }
     }
@@ -594,12 +587,12 @@ public class VideoController : Singleton<VideoController>
                 Game.Instance.DisposeStoryEvents();
                 break;
 
-            // No outgoing link means an ending. Level 8 saves under a separate ending name and
+            // No outgoing link means an ending. The last level saves under a separate ending name and
             // keeps the save button state.
             case 0:
                 SetVideoState(VIDEOSTATE.NONE);
 
-                if (Singleton<SaveLoadManager>.Instance.currentLevel == 8)
+                if (Singleton<SaveLoadManager>.Instance.currentLevel == GameData.CHAPTER_COUNT)
                 {
                     if (Game.Instance.currentNode.Over != "")
                     {
@@ -654,8 +647,7 @@ public class VideoController : Singleton<VideoController>
         Debug.LogFormat("{0}--{1}", videoPlayer.frameCount, videoPlayer.frameRate);
         // Duration rounded to the nearest second. Example: 316 frames at 30 fps is 10.53, plus 0.5
         // gives 11.
-        var t = (int)((float)videoPlayer.frameCount / videoPlayer.frameRate + 0.5f);
-        return t;
+        return (int)(videoPlayer.frameCount / videoPlayer.frameRate + 0.5f);
     }
 
 

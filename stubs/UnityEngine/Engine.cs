@@ -215,18 +215,7 @@ namespace UnityEngine
             if (o is GameObject go) gameObjects.Remove(go);
         }
 
-        /// <summary>
-        /// Components are made even when their class has only a constructor with parameters: it is
-        /// called with default arguments, so field initializers run.
-        /// </summary>
-        internal static Component CreateComponent(Type type)
-        {
-            var ctor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .OrderBy(c => c.GetParameters().Length).First();
-            var args = ctor.GetParameters().Select(p => p.HasDefaultValue ? p.DefaultValue
-                : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
-            return (Component)ctor.Invoke(args);
-        }
+        internal static Component CreateComponent(Type type) => (Component)Activator.CreateInstance(type, true);
 
         // ---- Instantiate: copy the hierarchy, then its serialized fields, remapping inner references ----
 
